@@ -16,6 +16,7 @@ public enum GameState
 	GameState_Playing,
 	GameState_Dead,
 	GameState_Born,
+	GameState_Guiding,
 }
 	
 public enum GoldType{Gold_Big, Gold_Mid, Gold_Small};
