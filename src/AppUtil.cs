@@ -24,6 +24,7 @@ public class AppUtil : MonoBehaviour {
 
     void Awake()
     {
+        AdHelper.InitAd();
     }
 
 	
@@ -51,6 +52,7 @@ public class AppUtil : MonoBehaviour {
         }
 
         StatHttp.SendStat();
+        AdHelper.SendNumberStat();
     }
 
   
