@@ -43,6 +43,7 @@ public static class Commands
         Host.SetSeed(seed);
         Levels.Register();
         Host.LoadLevel("scene_select");
+        Host.Frame();
     }
 
     public static void Run(string line)
@@ -108,7 +109,7 @@ public static class Commands
         if (Camera.mainCamera == null) return;
         foreach (GameObject go in Host.Objects)
         {
-            if (go.GetComponent<BoxCollider>() == null || go.layer == 8) continue;
+            if ((go.GetComponent<BoxCollider>() == null && go.name != "Player") || go.layer == 8) continue;
             Transform parent = go.transform.parent;
             if (parent != null && parent.renderer != null && !parent.renderer.enabled) continue;
             Vector2 s = ToScreen(go.transform.position);

@@ -329,6 +329,10 @@ namespace UnityEngine
             }
             GUI.BeginPass(false, target);
             foreach (MonoBehaviour mb in guis) OnGui(mb);
+            if (!click.HasValue) return;
+            // As the engine repaints after the click's event, what is drawn shows its effect.
+            GUI.BeginPass(false, -1);
+            foreach (MonoBehaviour mb in guis) OnGui(mb);
         }
 
         static void OnGui(MonoBehaviour mb)
