@@ -213,10 +213,12 @@ public static class Levels
             if (part == "relive")
             {
                 p.AddComponent<BornEffect>();
+                p.AddComponent<UVAnimation>();
                 Anim(p, Clip("Take 001", 1f, "StopAni", 1f));
             }
             else
             {
+                p.AddComponent<UVAnimationBorn>();
                 Anim(p, Clip("Take 001", 1f));
             }
         }

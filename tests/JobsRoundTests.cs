@@ -161,4 +161,18 @@ public class JobsRoundTests
         Play.Do("click RestartBtn_");
         Play.WaitLevel("scene_main", 1);
     }
+
+    [Fact]
+    public void BornFireStepsThroughItsSheetAndReliveScrolls()
+    {
+        Play.Start();
+        Play.Mode("Heart", "scene_main");
+        Play.Do("wait 1.3");
+        Transform effect = GameObject.Find("Player").transform.FindChild("BornEffect");
+        Material fire = effect.FindChild("fire").renderer.material;
+        int frame = (int)(Time.time * 10) % 4;
+        Assert.True(fire.mainTextureOffset == new Vector2(0, 0.75f - frame * 0.25f));
+        Assert.True(fire.mainTextureScale == new Vector2(1, 0.25f));
+        Assert.True(effect.FindChild("relive").renderer.material.mainTextureOffset == new Vector2(Time.time, Time.time));
+    }
 }
