@@ -117,7 +117,7 @@ public class AdManager
 	
 	/// <summary>
 	/// Lists files that are missing from the ad folder, absent from oriManager, or have a higher
-	/// Tag in oriManager than here.
+	/// Tag here than in oriManager.
 	/// </summary>
 	public void CompareTo(AdManager oriManager, ref List<string> lstFiles)
 	{
@@ -137,7 +137,7 @@ public class AdManager
 				{
 					lstFiles.Add(pair.Key) ;
 				}
-				else if(oriData.Tag > pair.Value.Tag)
+				else if(oriData.Tag < pair.Value.Tag)
 				{
 					lstFiles.Add(pair.Key) ;
 				}
