@@ -45,22 +45,41 @@ public class JobsRoundTests
         Play.WaitLevel("scene_achievement", 0.2f);
     }
 
-    [Fact]
-    public void EndlessHitSpawnsCoinsAndWalkingIntoOneAddsGold()
+    [Theory]
+    [InlineData("Heart", GAMEMODE.Infinite)]
+    [InlineData("Watch", GAMEMODE.Challange)]
+    public void AHitSpawnsCoinsAndWalkingIntoOneAddsGoldItsBestAndInEndlessALifeAt100(string icon, GAMEMODE mode)
     {
         Play.Start();
-        Play.Mode("Heart", "scene_main");
+        Play.Mode(icon, "scene_main");
         GameObject page = Play.TurningPage(10);
         Play.WalkToLanding(Play.Holes(page)[0]);
         Assert.True(Play.Until(() => Host.Objects.Any(o => o.name.StartsWith("Coin") || o.name.StartsWith("Jade")), 8));
         Play.Do("wait 0.5");
         GameObject coin = Host.Objects.First(o => o.name.StartsWith("Coin") || o.name.StartsWith("Jade"));
         int value = coin.GetComponent<CoinAction>().GoldAdd;
+        DataManager.PlayerData_.Life = 2;
+        DataManager.PlayerData_.Gold = DataManager.PlayerData_.TotalGold = 99;
         Play.Do("tap " + coin.name);
-        Assert.True(Play.Until(() => DataManager.PlayerData_.Gold >= value, 3));
-        Assert.Equal(DataManager.PlayerData_.Gold, DataManager.PlayerData_.TotalGold);
-        Assert.Equal(DataManager.PlayerData_.Gold, DataManager.PlayerData_.BestGold);
-        Assert.True(Play.Count("[sound] EatGold") >= 1);
+        Assert.True(Play.Until(() => DataManager.PlayerData_.Gold == 99 + value, 3));
+        bool endless = mode == GAMEMODE.Infinite;
+        Assert.Equal(99 + value, DataManager.PlayerData_.TotalGold);
+        Assert.Equal(endless ? 99 + value : 0, DataManager.PlayerData_.BestGold);
+        Assert.Equal(endless ? 0 : 99 + value, DataManager.PlayerData_.ChallengeBest);
+        Assert.Equal(endless ? 3 : 2, DataManager.PlayerData_.Life);
+        Assert.Equal(endless, Host.Objects.Any(o => o.name.StartsWith("Life_Add1")));
+        Assert.Equal(1, Play.Count("[sound] EatGold"));
+    }
+
+    [Fact]
+    public void EndlessShowsTheLevelTipWhenItsNextLevelBegins()
+    {
+        Play.Start();
+        Play.Mode("Heart", "scene_main");
+        Assert.True(Play.Until(() => Host.Objects.Any(o => o.name == "Tip_LevelUp(Clone)"), 45));
+        Assert.Equal(5, DataManager.PlayerData_.PageCount);
+        Assert.Equal(0.6f, GameObject.Find("Player").GetComponent<PlayerAction>().MOVE_SPEED);
+        Assert.Equal(3, DataManager.PlayerData_.Life);
     }
 
     [Fact]
