@@ -210,7 +210,6 @@ namespace UnityEngine
 
         public void Stop() { playing_ = null; }
         public void Stop(string name) { if (playingName_ == name) playing_ = null; }
-        public bool IsPlaying(string name) { return playing_ != null && playingName_ == name; }
 
         internal void AutoPlay()
         {

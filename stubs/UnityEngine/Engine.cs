@@ -25,7 +25,7 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
         public static void SetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void SetSeed(int seed) { Random.seed = seed; }
 
         public static void RegisterLevel(string name, Action build) { World.levels_[name] = build; }

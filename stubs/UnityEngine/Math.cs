@@ -145,6 +145,5 @@ namespace UnityEngine
         /// <summary>Restarts the sequence; the host sets it from --seed.</summary>
         public static int seed { set { random_ = new System.Random(value); } }
         public static int Range(int min, int max) { return max <= min ? min : random_.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random_.NextDouble() * (max - min); }
     }
 }

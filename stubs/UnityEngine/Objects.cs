@@ -49,7 +49,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components_[0]; } }
-        public GameObject gameObject { get { return this; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         internal bool IsLive { get { return !destroyed_ && active_ && !prefab_; } }
@@ -79,9 +78,6 @@ namespace UnityEngine
             foreach (Transform t in transform.children_) t.gameObject.SetActiveRecursively(state);
         }
 
-        /// <summary>Calls the named method on every script of this object that has it, private ones too.</summary>
-        public void SendMessage(string methodName) { World.Send(this, methodName, null); }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in World.objects_)
@@ -102,7 +98,6 @@ namespace UnityEngine
         public Animation animation { get { return go_.animation; } }
         public override string name { get { return go_.name; } set { go_.name = value; } }
         public T GetComponent<T>() where T : Component { return go_.GetComponent<T>(); }
-        public void SendMessage(string methodName) { go_.SendMessage(methodName); }
 
         /// <summary>Instantiate's copy of the engine's own state; scripts are copied by their public fields.</summary>
         internal virtual void CopyFrom(Component src) { }
@@ -153,10 +148,8 @@ namespace UnityEngine
         Quaternion localRotation_ = Quaternion.identity;
         Transform parent_;
         internal List<Transform> children_ = new List<Transform>();
-        public Vector3 localScale = Vector3.one;
 
         public Vector3 localPosition { get { return localPosition_; } set { localPosition_ = value; } }
-        public Quaternion localRotation { get { return localRotation_; } set { localRotation_ = value; } }
 
         public Vector3 position
         {
@@ -215,7 +208,6 @@ namespace UnityEngine
             Transform t = (Transform)src;
             localPosition_ = t.localPosition_;
             localRotation_ = t.localRotation_;
-            localScale = t.localScale;
         }
 
         internal void Attach(Transform newParent)
