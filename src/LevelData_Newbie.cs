@@ -5,7 +5,7 @@ using UnityEngine;
 /// 5k+4. Every page is designed by hand (PageType MANUAL) and holds one hole with the expected mark
 /// among decoys; CanBeDead and IsGoldAutoGen keep their default true.
 /// </summary>
-public class LevelData_Newbie : LevelData_Interface {
+public class LevelData_Newbie : LevelData_Book {
 	/// <summary>
 	/// Expected mark of each stage's page (0 star, 1 moon, 2 cloud, 3 thornball, 4 flower, 5 heart,
 	/// 6 diamond, 7 mouth); five in a row make one big level's ExtData.
@@ -45,32 +45,12 @@ public class LevelData_Newbie : LevelData_Interface {
 		{3, 7, 12}
 	};
 	private const int PAGES_PER_BIGLEVEL = 5;
-	private const string PREF_KEY = "NewbieLevels";
 
-	public LevelData_Newbie()
-	{
-		// One stage per page: 3 big levels of 5 pages.
-		LevelCount = 15;
-		arrLevelData_ = new LevelData[LevelCount];
-		for(int i =0 ; i<LevelCount; ++i)
-			arrLevelData_[i] = new LevelData();
-		InitLevelData();
-	}
 	/// <summary>
-	/// Returns null for indexes outside 0 to LevelCount-1.
+	/// One stage per page: 3 big levels of 5 pages.
 	/// </summary>
-	public override LevelData GetLevelData (int index)
+	public LevelData_Newbie() : base("NewbieLevels", 15, arrScoreGold_)
 	{
-		if(index<0 || index >= LevelCount) return null;
-		return arrLevelData_[index];
-	}
-	/// <summary>
-	/// Returns null for indexes outside 0 to LevelExtCount-1, and before LoadData has run.
-	/// </summary>
-	public override LevelDataExt GetLevelExtData (int index)
-	{
-		if(index<0 || index >= LevelExtCount) return null;
-		return arrLevelDataExt_[index];
 	}
 	/// <summary>
 	/// Every stage is one designed page; UpSpeed rises from 18 to 25 and PlayerSpeed from 0.5 to 0.6
@@ -202,58 +182,19 @@ public class LevelData_Newbie : LevelData_Interface {
 		arrLevelData_[14].PageCount = 1;
 	}
 	/// <summary>
-	/// Builds the big levels with their stage ranges and expected marks, then applies the saved
-	/// progress, if any.
+	/// A big level's stage range and its five expected marks.
 	/// </summary>
-	public override void LoadData ()
+	protected override void InitLevelExt (int nBigLevel, LevelDataExt ext)
 	{
-		LevelExtCount = LevelCount / PAGES_PER_BIGLEVEL;
-		arrLevelDataExt_ = new LevelDataExt[LevelExtCount];
-		for(int i =0 ; i<LevelExtCount; ++i)
+		ext.StartLevel = nBigLevel * PAGES_PER_BIGLEVEL;
+		ext.EndLevel = nBigLevel * PAGES_PER_BIGLEVEL + PAGES_PER_BIGLEVEL - 1;
+		string sMarks = string.Empty;
+		for(int j =0 ; j<PAGES_PER_BIGLEVEL; ++j)
 		{
-			arrLevelDataExt_[i] = new LevelDataExt();
-			arrLevelDataExt_[i].StartLevel = i * PAGES_PER_BIGLEVEL;
-			arrLevelDataExt_[i].EndLevel = i * PAGES_PER_BIGLEVEL + PAGES_PER_BIGLEVEL - 1;
-			string sMarks = string.Empty;
-			for(int j =0 ; j<PAGES_PER_BIGLEVEL; ++j)
-			{
-				if(j > 0) sMarks += ",";
-				sMarks += arrPageMarks_[i * PAGES_PER_BIGLEVEL + j].ToString();
-			}
-			arrLevelDataExt_[i].ExtData = sMarks;
+			if(j > 0) sMarks += ",";
+			sMarks += arrPageMarks_[nBigLevel * PAGES_PER_BIGLEVEL + j].ToString();
 		}
-
-		string sSaved = PrefData.GetString(PREF_KEY, string.Empty);
-		if(sSaved != null && sSaved != string.Empty)
-		{
-			InitLevelExtData(sSaved.Split('$'));
-		}
-	}
-	/// <summary>
-	/// Item i is one saved GetStrValue line for big level i; extra items are ignored.
-	/// </summary>
-	public override void InitLevelExtData (string [] arrItems)
-	{
-		if(arrItems == null || arrLevelDataExt_ == null) return;
-		for(int i =0 ; i<arrItems.Length && i<LevelExtCount; ++i)
-		{
-			arrLevelDataExt_[i].SetStrValue(arrItems[i]);
-		}
-	}
-	/// <summary>
-	/// Writes every big level's GetStrValue, joined with '$', and flushes; does nothing before
-	/// LoadData so saved progress is never overwritten with an empty table.
-	/// </summary>
-	public override void SaveData ()
-	{
-		if(arrLevelDataExt_ == null) return;
-		string [] arrItems = new string[LevelExtCount];
-		for(int i =0 ; i<LevelExtCount; ++i)
-		{
-			arrItems[i] = arrLevelDataExt_[i].GetStrValue();
-		}
-		PrefData.SetString(PREF_KEY, string.Join("$", arrItems));
-		PrefData.Flush();
+		ext.ExtData = sMarks;
 	}
 	/// <summary>
 	/// Clears the 4x5 grid, which the caller reuses and the page builder marks with -1, then writes
@@ -271,18 +212,5 @@ public class LevelData_Newbie : LevelData_Interface {
 			if(nCode == 0) continue;
 			pos[arrPageHoles_[nLevel, k], arrPageHoles_[nLevel, k+1]] = nCode;
 		}
-	}
-	/// <summary>
-	/// Stars from the big level's thresholds: 3 at or above the third, down to 0 below the first; 0
-	/// for a big level outside the table.
-	/// </summary>
-	public override int GetBigLevelScore (int nBigLevel, int nGold)
-	{
-		if(nBigLevel<0 || nBigLevel >= arrScoreGold_.GetLength(0)) return 0;
-		for(int nStar =3 ; nStar>0; --nStar)
-		{
-			if(nGold >= arrScoreGold_[nBigLevel, nStar-1]) return nStar;
-		}
-		return 0;
 	}
 }

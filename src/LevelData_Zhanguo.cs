@@ -5,7 +5,7 @@ using UnityEngine;
 /// passed by collecting at least its gold target (ExtData, in digits); some stages place their gold
 /// by hand through GetGoldGen instead of the automatic rule.
 /// </summary>
-public class LevelData_Zhanguo : LevelData_Interface {
+public class LevelData_Zhanguo : LevelData_Book {
 	/// <summary>
 	/// First and last stage of each big level.
 	/// </summary>
@@ -38,32 +38,12 @@ public class LevelData_Zhanguo : LevelData_Interface {
 	/// level.
 	/// </summary>
 	private static readonly int[] arrSmallHoleBest_ = { 2, 2, 2, 2, 3, 3 };
-	private const string PREF_KEY = "ZhanguoLevels";
 
-	public LevelData_Zhanguo()
-	{
-		// Two stages per big level, 2 or 3 pages each.
-		LevelCount = 6;
-		arrLevelData_ = new LevelData[LevelCount];
-		for(int i =0 ; i<LevelCount; ++i)
-			arrLevelData_[i] = new LevelData();
-		InitLevelData();
-	}
 	/// <summary>
-	/// Returns null for indexes outside 0 to LevelCount-1.
+	/// Two stages per big level, 2 or 3 pages each.
 	/// </summary>
-	public override LevelData GetLevelData (int index)
+	public LevelData_Zhanguo() : base("ZhanguoLevels", 6, arrScoreGold_)
 	{
-		if(index<0 || index >= LevelCount) return null;
-		return arrLevelData_[index];
-	}
-	/// <summary>
-	/// Returns null for indexes outside 0 to LevelExtCount-1, and before LoadData has run.
-	/// </summary>
-	public override LevelDataExt GetLevelExtData (int index)
-	{
-		if(index<0 || index >= LevelExtCount) return null;
-		return arrLevelDataExt_[index];
 	}
 	/// <summary>
 	/// UpSpeed climbs from 22 to 35; CanBeDead is left at its default, since a miss ends the run
@@ -129,52 +109,13 @@ public class LevelData_Zhanguo : LevelData_Interface {
 		arrLevelData_[5].IsGoldAutoGen = false;
 	}
 	/// <summary>
-	/// Builds the big levels with their stage ranges and gold targets, then applies the saved
-	/// progress, if any.
+	/// A big level's stage range and its gold target.
 	/// </summary>
-	public override void LoadData ()
+	protected override void InitLevelExt (int nBigLevel, LevelDataExt ext)
 	{
-		LevelExtCount = arrBigLevels_.GetLength(0);
-		arrLevelDataExt_ = new LevelDataExt[LevelExtCount];
-		for(int i =0 ; i<LevelExtCount; ++i)
-		{
-			arrLevelDataExt_[i] = new LevelDataExt();
-			arrLevelDataExt_[i].StartLevel = arrBigLevels_[i, 0];
-			arrLevelDataExt_[i].EndLevel = arrBigLevels_[i, 1];
-			arrLevelDataExt_[i].ExtData = arrGoldTarget_[i].ToString();
-		}
-
-		string sSaved = PrefData.GetString(PREF_KEY, string.Empty);
-		if(sSaved != null && sSaved != string.Empty)
-		{
-			InitLevelExtData(sSaved.Split('$'));
-		}
-	}
-	/// <summary>
-	/// Item i is one saved GetStrValue line for big level i; extra items are ignored.
-	/// </summary>
-	public override void InitLevelExtData (string [] arrItems)
-	{
-		if(arrItems == null || arrLevelDataExt_ == null) return;
-		for(int i =0 ; i<arrItems.Length && i<LevelExtCount; ++i)
-		{
-			arrLevelDataExt_[i].SetStrValue(arrItems[i]);
-		}
-	}
-	/// <summary>
-	/// Writes every big level's GetStrValue, joined with '$', and flushes; does nothing before
-	/// LoadData so saved progress is never overwritten with an empty table.
-	/// </summary>
-	public override void SaveData ()
-	{
-		if(arrLevelDataExt_ == null) return;
-		string [] arrItems = new string[LevelExtCount];
-		for(int i =0 ; i<LevelExtCount; ++i)
-		{
-			arrItems[i] = arrLevelDataExt_[i].GetStrValue();
-		}
-		PrefData.SetString(PREF_KEY, string.Join("$", arrItems));
-		PrefData.Flush();
+		ext.StartLevel = arrBigLevels_[nBigLevel, 0];
+		ext.EndLevel = arrBigLevels_[nBigLevel, 1];
+		ext.ExtData = arrGoldTarget_[nBigLevel].ToString();
 	}
 	/// <summary>
 	/// Clears the 4x5 grid and writes the gold for a hit in a hole of type lasthole; the rows shift
@@ -198,18 +139,5 @@ public class LevelData_Zhanguo : LevelData_Interface {
 			if(lasthole == HOLETYPE.SMALLHOLE && nCode == 2) nCode = arrSmallHoleBest_[nLevel];
 			pos[(arrCells[k, 0] + nLevel) % 4, arrCells[k, 1]] = nCode;
 		}
-	}
-	/// <summary>
-	/// Stars from the big level's thresholds: 3 at or above the third, down to 0 below the first; 0
-	/// for a big level outside the table.
-	/// </summary>
-	public override int GetBigLevelScore (int nBigLevel, int nGold)
-	{
-		if(nBigLevel<0 || nBigLevel >= arrScoreGold_.GetLength(0)) return 0;
-		for(int nStar =3 ; nStar>0; --nStar)
-		{
-			if(nGold >= arrScoreGold_[nBigLevel, nStar-1]) return nStar;
-		}
-		return 0;
 	}
 }
