@@ -82,13 +82,7 @@ public static class Program
     // Returns the full path of the file the target's path names under root, or null.
     private static string FindFile(string root, string target)
     {
-        string path = target.Split('?')[0];
-        if (path.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
-        {
-            int slash = path.IndexOf('/', 7);
-            path = slash < 0 ? "" : path.Substring(slash);
-        }
-        path = Uri.UnescapeDataString(path).TrimStart('/');
+        string path = Uri.UnescapeDataString(target.Split('?')[0]).TrimStart('/');
         if (path.Length == 0)
             return null;
         string baseDir = root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
