@@ -51,13 +51,20 @@ namespace UnityEngine
             return -1;
         }
 
+        /// <summary>The part of a that lies inside b; empty (zero size) when they do not meet.</summary>
+        static Rect Intersect(Rect a, Rect b)
+        {
+            float x0 = System.Math.Max(a.x, b.x), y0 = System.Math.Max(a.y, b.y);
+            float x1 = System.Math.Min(a.x + a.width, b.x + b.width), y1 = System.Math.Min(a.y + a.height, b.y + b.height);
+            return new Rect(x0, y0, System.Math.Max(0, x1 - x0), System.Math.Max(0, y1 - y0));
+        }
+
         static GuiItem Place(string kind, Rect r, Texture image)
         {
             Frame f = frames_.Peek();
-            float x0 = System.Math.Max(r.x + f.offset.x, f.clip.x), y0 = System.Math.Max(r.y + f.offset.y, f.clip.y);
-            float x1 = System.Math.Min(r.x + f.offset.x + r.width, f.clip.x + f.clip.width), y1 = System.Math.Min(r.y + f.offset.y + r.height, f.clip.y + f.clip.height);
-            if (x1 <= x0 || y1 <= y0) return null;
-            GuiItem item = new GuiItem { Kind = kind, Texture = image == null ? string.Empty : image.name, Rect = new Rect(x0, y0, x1 - x0, y1 - y0), InWindow = inWindow_ > 0, Alpha = color.a };
+            Rect shown = Intersect(new Rect(r.x + f.offset.x, r.y + f.offset.y, r.width, r.height), f.clip);
+            if (shown.width <= 0 || shown.height <= 0) return null;
+            GuiItem item = new GuiItem { Kind = kind, Texture = image == null ? string.Empty : image.name, Rect = shown, InWindow = inWindow_ > 0, Alpha = color.a };
             items_.Add(item);
             return item;
         }
@@ -97,9 +104,7 @@ namespace UnityEngine
             scrollPosition.y = System.Math.Max(0, System.Math.Min(scrollPosition.y, viewRect.height - position.height));
             Frame f = frames_.Peek();
             Rect clip = new Rect(position.x + f.offset.x, position.y + f.offset.y, position.width, position.height);
-            float x0 = System.Math.Max(clip.x, f.clip.x), y0 = System.Math.Max(clip.y, f.clip.y);
-            float x1 = System.Math.Min(clip.x + clip.width, f.clip.x + f.clip.width), y1 = System.Math.Min(clip.y + clip.height, f.clip.y + f.clip.height);
-            frames_.Push(new Frame { offset = new Vector2(clip.x - scrollPosition.x + viewRect.x, clip.y - scrollPosition.y + viewRect.y), clip = new Rect(x0, y0, System.Math.Max(0, x1 - x0), System.Math.Max(0, y1 - y0)) });
+            frames_.Push(new Frame { offset = new Vector2(clip.x - scrollPosition.x + viewRect.x, clip.y - scrollPosition.y + viewRect.y), clip = Intersect(clip, f.clip) });
             return scrollPosition;
         }
 
