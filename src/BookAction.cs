@@ -346,8 +346,9 @@ public class BookAction : MonoBehaviour
             StartCoroutine(GenNextPage());
         }
 
-        // In guiding state the turn starts and is paused at once, and the state stays guiding.
-        if (DataManager.GlobalData_.TheGameState == GameState.GameState_Guiding)
+        // In guiding state, or when the round was paused during the wait, the turn starts and is
+        // paused at once, and the state stays as it is.
+        if (DataManager.GlobalData_.TheGameState == GameState.GameState_Guiding || DataManager.GlobalData_.TheGameState == GameState.GameState_Paused)
         {
             Pause();
             yield break;
@@ -488,6 +489,7 @@ public class BookAction : MonoBehaviour
         nPageCount_ = 0;
         nIndex_ = 0;
         DataManager.PlayerData_.Gold = 0;
+        DataManager.PlayerData_.PageCount = 0;
         DataManager.PlayerData_.ChallengeTime = DataManager.GlobalData_.ChallengeInitTime;
         for (int i = 0; i < 3; i++)
         {

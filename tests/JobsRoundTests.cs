@@ -143,15 +143,38 @@ public class JobsRoundTests
         Assert.NotEqual(z, page.transform.eulerAngles.z);
         DataManager.PlayerData_.Life = 1;
         DataManager.PlayerData_.Gold = 7;
+        DataManager.PlayerData_.PageCount = 4;
         Play.Do("pause");
         Assert.Equal(GameState.GameState_Paused, DataManager.GlobalData_.TheGameState);
         Play.Do("wait 0.1", "click RestartButton_");
         Assert.Equal(3, DataManager.PlayerData_.Life);
         Assert.Equal(0, DataManager.PlayerData_.Gold);
+        Assert.Equal(0, DataManager.PlayerData_.PageCount);
         Assert.Equal(0f, page.transform.eulerAngles.z);
         Assert.Equal(1, Play.Count("[sound] Reset"));
         Play.Do("click PauseButton_", "click QuitButton_");
         Play.WaitLevel("scene_select", 1);
+    }
+
+    [Fact]
+    public void APauseBetweenTwoPagesHoldsUntilResumeAndTheChallengeClockThenRunsOut()
+    {
+        Play.Start();
+        Play.Mode("Watch", "scene_main");
+        Assert.True(Play.Until(() => Play.Count("[sound] Page_End") == 1, 20));
+        Play.Do("click PauseButton_");
+        int time = DataManager.PlayerData_.ChallengeTime;
+        Play.Do("wait 2");
+        System.Func<float[]> Angles = () => Host.Objects.Where(o => o.GetComponent<PageTurn>() != null).Select(o => o.transform.eulerAngles.z).ToArray();
+        float[] angles = Angles();
+        Play.Do("wait 1");
+        Assert.True(Play.Drawn("ResumeButton_"));
+        Assert.Equal(angles, Angles());
+        Assert.Equal(1, Play.Count("[sound] Page_End"));
+        Assert.Equal(time, DataManager.PlayerData_.ChallengeTime);
+        Play.Do("click ResumeButton_", "wait 0.5");
+        Assert.NotEqual(angles, Angles());
+        Play.WaitLevel("scene_end", 75);
     }
 
     [Theory]
