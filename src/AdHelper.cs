@@ -13,12 +13,17 @@ public class AdHelper
     private static string AdVersion = "androidcn";
     private static ArrayList arrFiles = null;
     private static ArrayList arrUrl = null;
+    // Guards arrFiles and arrUrl, which ThreadProc refills while the game reads them.
+    private static object objLock = new object();
     
 
     public static void InitAd()
     {
-        arrFiles = new ArrayList();
-        arrUrl = new ArrayList();
+        lock (objLock)
+        {
+            arrFiles = new ArrayList();
+            arrUrl = new ArrayList();
+        }
 
         
         if ( Application.persistentDataPath == string.Empty) {
@@ -38,7 +43,10 @@ public class AdHelper
         {
             AdManager adm = new AdManager();
             adm.LoadData(ConfigPath);
-            adm.GetAllFiles(ref arrFiles,ref arrUrl);
+            lock (objLock)
+            {
+                adm.GetAllFiles(ref arrFiles,ref arrUrl);
+            }
         }
 
         if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
@@ -81,7 +89,8 @@ public class AdHelper
             long fileSize = httpResp.ContentLength;
             int by = 0;
             byte[] osBytes = new byte[1024];
-            while (totalDownloadedByte < fileSize) {
+            // A reply without a length (-1) is read until the server closes it.
+            while (fileSize < 0 || totalDownloadedByte < fileSize) {
                 by = netStream.Read(osBytes,0,1024);
                 if (by <= 0) {
                     break;
@@ -139,16 +148,22 @@ public class AdHelper
              url = UrlRoot + "/" + AppName + "/" + AdVersion + "/" + s;
              LocalPath = AdFolder + "/" + s;
 
-             DownloadFile(url, LocalPath);
+             // A failed file keeps the old config, so the file is fetched again at the next start.
+             if (!DownloadFile(url, LocalPath)) {
+                 return;
+             }
         }
 
 
 
-        arrFiles.Clear();
-        arrUrl.Clear();
+        lock (objLock)
+        {
+            arrFiles.Clear();
+            arrUrl.Clear();
 
-        arrUrl.Clear();
-        newadm.GetAllFiles(ref arrFiles,ref arrUrl);
+            arrUrl.Clear();
+            newadm.GetAllFiles(ref arrFiles,ref arrUrl);
+        }
 
 
 
@@ -180,26 +195,31 @@ public class AdHelper
 
     public static string GetRandomAdFile()
     {
-        int i = Random.Range(0,arrFiles.Count);
-        if (i > arrFiles.Count - 1)
+        lock (objLock)
         {
-            return null;
-        }
+            int i = Random.Range(0,arrFiles.Count);
+            if (i > arrFiles.Count - 1)
+            {
+                return null;
+            }
 
-        return (string)arrFiles[i];
+            return (string)arrFiles[i];
+        }
     }
 
     public static Texture GetRandomAdTexture(ref string filename ,ref string url)
     {
-        
-        int i = Random.Range(0,arrFiles.Count);
-        if (i > arrFiles.Count - 1)
+        lock (objLock)
         {
-            return null;
-        }
+            int i = Random.Range(0,arrFiles.Count);
+            if (i > arrFiles.Count - 1)
+            {
+                return null;
+            }
 
-        filename = (string) arrFiles[i];
-        url = (string)arrUrl[i];
+            filename = (string) arrFiles[i];
+            url = (string)arrUrl[i];
+        }
 
         if (filename == null) {
             return null;
@@ -215,9 +235,12 @@ public class AdHelper
 
     public static bool IsReady()
     {
-        if (arrFiles.Count > 0 )
+        lock (objLock)
         {
-            return true;
+            if (arrFiles.Count > 0 )
+            {
+                return true;
+            }
         }
 
         return false;
@@ -231,10 +254,13 @@ public class AdHelper
 
         
         if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork) {
-            for (int i = 0; i < arrFiles.Count; i++) {
-                string url = "/" + "idev/api/ads.php?guid=" + DataManager.Game_Guid + "&sys=" + SystemInfo.operatingSystem + "&product=magicbook" + "&version=" + DataManager.GlobalData_.Version + "&tag=" + (string)arrFiles[i] + "&exposure=" + PlayerPrefs.GetInt(((string)arrFiles[i]) + ":show") + "&click=" + PlayerPrefs.GetInt(((string)arrFiles[i]) + ":click");
-                Debug.Log("--------------- ad surl:" + url);
-                StatHttp.SendHttpStat(server,port,url);
+            lock (objLock)
+            {
+                for (int i = 0; i < arrFiles.Count; i++) {
+                    string url = "/" + "idev/api/ads.php?guid=" + DataManager.Game_Guid + "&sys=" + System.Uri.EscapeDataString(SystemInfo.operatingSystem) + "&product=magicbook" + "&version=" + DataManager.GlobalData_.Version + "&tag=" + (string)arrFiles[i] + "&exposure=" + PlayerPrefs.GetInt(((string)arrFiles[i]) + ":show") + "&click=" + PlayerPrefs.GetInt(((string)arrFiles[i]) + ":click");
+                    Debug.Log("--------------- ad surl:" + url);
+                    StatHttp.SendHttpStat(server,port,url);
+                }
             }
         }
     }

@@ -22,6 +22,7 @@ public class StatHttp:MonoBehaviour
         catch (SocketException ex)
         {
             Debug.Log(ex.ToString());
+            s.Close();
             return -1;
         }
 
@@ -29,7 +30,7 @@ public class StatHttp:MonoBehaviour
         
         sb.Append("GET ");
         sb.Append(url);
-        sb.Append(" HTTP/1.1\r\nHost: stats.example\r\nAccept: */*\r\n\r\n");
+        sb.Append(" HTTP/1.1\r\nHost: stats.example\r\nAccept: */*\r\nConnection: close\r\n\r\n");
 
         byte[] byte_request = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
 
@@ -41,17 +42,24 @@ public class StatHttp:MonoBehaviour
         catch (Exception ex)
         {
             Debug.Log(ex.ToString());
-            ret = 0;
+            s.Close();
+            return 0;
         }
 
         byte[] byte_result = new byte[256];
 
-
-        int recv = s.Receive(byte_result,byte_result.Length,0);
-
-        while (recv > 0)
+        try
         {
-            recv = s.Receive(byte_result, byte_result.Length, 0);
+            int recv = s.Receive(byte_result,byte_result.Length,0);
+
+            while (recv > 0)
+            {
+                recv = s.Receive(byte_result, byte_result.Length, 0);
+            }
+        }
+        catch (Exception ex)
+        {
+            Debug.Log(ex.ToString());
         }
 
 
@@ -69,9 +77,9 @@ public class StatHttp:MonoBehaviour
         qurl = "/idev/api/" + "magicbook.php?" +
             "action=" + "down" + "&" +
             "guid=" + DataManager.Game_Guid + "&" +
-            "sys=" + SystemInfo.operatingSystem + "&" +
+            "sys=" + Uri.EscapeDataString(SystemInfo.operatingSystem) + "&" +
             "version=" + DataManager.GlobalData_.Version + "&" +
-            "btime=" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "&" +
+            "btime=" + Uri.EscapeDataString(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) + "&" +
             "duration=" + Time.time;
 
 

@@ -47,6 +47,65 @@ public class StatsAndAdsTests
     }
 
     [Fact]
+    public async Task CountRequestLineHoldsItsSpacedValuesEncoded()
+    {
+        TestWorld.Fresh();
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Task<string> server = Task.Run(() =>
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+                return new System.IO.StreamReader(client.GetStream()).ReadLine();
+        });
+
+        StatHttp.SendHttpStat("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, StatHttp.GetStatCountStr());
+        string[] line = (await server).Split(' ');
+        listener.Stop();
+
+        Assert.Equal(3, line.Length);
+        Assert.Contains("&sys=" + System.Uri.EscapeDataString(SystemInfo.operatingSystem) + "&", line[1]);
+    }
+
+    /// <summary>A server that answers and keeps the connection unless asked to close it, then one that resets it.</summary>
+    [Fact]
+    public async Task StatSendEndsOnAKeptAliveOrAResetConnection()
+    {
+        TestWorld.Fresh();
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        Task server = Task.Run(() =>
+        {
+            for (int reset = 0; reset < 2; reset++)
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    string request = string.Empty;
+                    byte[] buffer = new byte[256];
+                    while (!request.Contains("\r\n\r\n"))
+                        request += Encoding.UTF8.GetString(buffer, 0, client.GetStream().Read(buffer, 0, buffer.Length));
+                    if (reset == 1)
+                    {
+                        client.Client.Close(0);
+                        continue;
+                    }
+                    client.GetStream().Write(Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n"));
+                    if (!request.Contains("\r\nConnection: close\r\n")) System.Threading.Thread.Sleep(8000);
+                }
+            }
+        });
+
+        for (int i = 0; i < 2; i++)
+        {
+            Task<int> send = Task.Run(() => StatHttp.SendHttpStat("127.0.0.1", port, "/x?a=1"));
+            Assert.Same(send, await Task.WhenAny(send, Task.Delay(4000)));
+            Assert.True(await send > 0);
+        }
+        await server;
+        listener.Stop();
+    }
+
+    [Fact]
     public void StatToAClosedPortGivesMinusOne()
     {
         TestWorld.Fresh();
