@@ -391,8 +391,13 @@ public class BookAction : MonoBehaviour
             nPageCount_ = 0;
             ldata = LevelManager_.GetLevelData(nIndexLevel_);
         }
+        // Endless and Challenge have no end by level: past the last one, the last level goes on.
+        if (ldata == null && (DataManager.LevelDataManager_.GameMode == GAMEMODE.Infinite || DataManager.LevelDataManager_.GameMode == GAMEMODE.Challange))
+        {
+            ldata = LevelManager_.GetLevelData(--nIndexLevel_);
+        }
 
-        // A level past the last one stops preparation; the page stays hidden.
+        // In a book, a level past the last one stops preparation; the page stays hidden.
         if (ldata == null)
         {
             Debug.Log("ldata is null: nLevel:" + nIndexLevel_ + " in GenNextPage()");

@@ -260,32 +260,35 @@ public class SpecialEffect: UnityEngine.MonoBehaviour {
 
     /// <summary>
     /// ntype 0 waits 5 seconds and any other value waits 2. When the wait ends, the objects the
-    /// fields hold at that moment are destroyed, which may come from a later pop-up.
+    /// fields held when it began are destroyed, so a later pop-up keeps its own.
     /// </summary>
     System.Collections.IEnumerator Disappear(int ntype) {
+        UnityEngine.GameObject common = common_;
+        UnityEngine.GameObject type = type_;
+        UnityEngine.GameObject num = num_;
         if(ntype == 0) {
             yield return new UnityEngine.WaitForSeconds(5.0f);
         } else {
             yield return new UnityEngine.WaitForSeconds(2.0f);
         }
 
-        // A destroyed Unity object compares equal to null, so a field left over from an earlier
+        // A destroyed Unity object compares equal to null, so one left over from an earlier
         // pop-up is skipped.
-        if(common_ != null) { 
+        if(common != null) { 
             // Deactivating hides the object at once, because Destroy only takes effect at the end
             // of the frame.
-            common_.SetActiveRecursively(false);
-            UnityEngine.Object.Destroy(common_);
+            common.SetActiveRecursively(false);
+            UnityEngine.Object.Destroy(common);
         }
 
-        if(type_ != null) {
-            type_.SetActiveRecursively(false);
-            UnityEngine.Object.Destroy(type_);
+        if(type != null) {
+            type.SetActiveRecursively(false);
+            UnityEngine.Object.Destroy(type);
         }
 
-        if(num_ != null) {
-            num_.SetActiveRecursively(false);
-            UnityEngine.Object.Destroy(num_);
+        if(num != null) {
+            num.SetActiveRecursively(false);
+            UnityEngine.Object.Destroy(num);
         }
     }
 }

@@ -108,6 +108,38 @@ public class JobsRoundTests
     }
 
     [Fact]
+    public void EndlessGoesOnWithItsLastLevelWhenItsPagesRunOut()
+    {
+        Play.Start();
+        Play.Mode("Heart", "scene_main");
+        LevelData_Interface levels = DataManager.LevelDataManager_.LevelManager;
+        levels.LevelCount = 1;
+        levels.GetLevelData(0).PageCount = 1;
+        for (int page = 1; page <= 2; page++)
+        {
+            Play.TurningPage(10);
+            Play.WalkToSpine();
+            Assert.True(Play.Until(() => DataManager.PlayerData_.PageCount == page, 12));
+        }
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void OverlappingPopUpsEachRemoveTheirOwn()
+    {
+        Play.Start();
+        Play.Mode("Heart", "scene_main");
+        SpecialEffect effects = GameObject.Find("SpecialEffect").GetComponent<SpecialEffect>();
+        effects.CheckEffect("star:moon:star:moon:star:");
+        Play.Do("wait 1");
+        effects.CheckEffect("star:moon:star:moon:star:star:star:");
+        Play.Do("wait 2.5");
+        Assert.Equal(new[] { "Effect_Common3(Clone)" }, Host.Objects.Where(o => o.name.StartsWith("Effect_")).Select(o => o.name).ToArray());
+        Play.Do("wait 2");
+        Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("Effect_"));
+    }
+
+    [Fact]
     public void ChallengeCountsDownAMissCostsTenGoldAndThreeSecondsAndZeroEndsTheRound()
     {
         Play.Start();
