@@ -198,10 +198,11 @@ public class BookAction_Newbie : BookAction
             Extdata_.BestGold = DataManager.PlayerData_.Gold;
         }
 
-        // Best score only updates on levels that have been passed.
-        if (score > Extdata_.BestScore && Extdata_.Passed)
+        // Best score only updates on levels that have been passed, from this run's score, which a
+        // failed run has zeroed.
+        if (Extdata_.Score > Extdata_.BestScore && Extdata_.Passed)
         {
-            Extdata_.BestScore = score;
+            Extdata_.BestScore = Extdata_.Score;
         }
     }
     #endregion

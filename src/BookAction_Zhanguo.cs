@@ -161,10 +161,11 @@ public class BookAction_Zhanguo : BookAction {
 		{
 			Extdata_.BestGold = DataManager.PlayerData_.Gold ;
 		}
-		// Best score only updates on a level that has been passed at least once.
-		if(nScore > Extdata_.BestScore && Extdata_.Passed)
+		// Best score only updates on a level that has been passed at least once, from this run's
+		// score, which a failed run has zeroed.
+		if(Extdata_.Score > Extdata_.BestScore && Extdata_.Passed)
 		{
-			Extdata_.BestScore = nScore ;
+			Extdata_.BestScore = Extdata_.Score ;
 		}
 	}
 	

@@ -164,9 +164,9 @@ public class NewbieBookMainSceneGui : MonoBehaviour
 
     public void SetError(int nIndex)
     {
-        // A second answer on the same slot adds again and lands outside the ranges GenMarks
-        // handles.
-        btMarks[nIndex] += 100;
+        // The flag goes on the expected mark, so a second answer on the same slot stays in the
+        // ranges GenMarks handles.
+        btMarks[nIndex] = btMarks[nIndex] % 10 + 100;
         
     }
 

@@ -200,6 +200,24 @@ public class JobsBookTests
     }
 
     [Fact]
+    public void AFailedReplayOfAPassedLevelKeepsItsBestScore()
+    {
+        Play.Start();
+        OpenBook("Books1");
+        LevelDataExt ext = Book.GetLevelExtData(0);
+        ext.Passed = true;
+        ext.BestScore = 1;
+        Play.Do("click IconBook1");
+        Play.WaitLevel("scene_zhanguo_main", 1);
+        Play.TurningPage(15);
+        DataManager.PlayerData_.Gold = 9;
+        Play.WalkToSpine();
+        Play.WaitLevel("scene_end_level", 12);
+        Assert.False(ext.PassedThisTime);
+        Assert.Equal(new[] { 0, 1 }, new[] { ext.Score, ext.BestScore });
+    }
+
+    [Fact]
     public void LevelResultShowsStarsAndGoesToTheNextLevel()
     {
         Play.Start();
