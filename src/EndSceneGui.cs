@@ -220,7 +220,7 @@ public class EndSceneGui : MonoBehaviour
     //显示评价
     void ShowAppraise()
     {
-        // Score bands: 1–29 selects index 0, 31–64 selects 1, and 65 or more selects 2. A value in
+        // Score bands: 1–29 selects index 0, 30–64 selects 1, and 65 or more selects 2. A value in
         // none of these bands keeps the nIndexPic from the previous frame and rating 0.
         int nNumGold = DataManager.PlayerData_.Gold;
         int nIndexAppraise = 0;
@@ -231,7 +231,7 @@ public class EndSceneGui : MonoBehaviour
             nIndexPic = 0;
             nIndexAppraise = 0;
         }
-        else if(nNumGold > 30 && nNumGold < 65)
+        else if(nNumGold >= 30 && nNumGold < 65)
         {
             nIndexPic = 1;
             nIndexAppraise = 1;

@@ -80,8 +80,7 @@ public class LevelData_Challenge :  LevelData_Interface
 		arrLevelData_[4].PageCount = 3;
 		arrLevelData_[4].CanBeDead = false;
 
-		// This stage's LevelNum is 2, while its slot index is 5.
-		arrLevelData_[5].LevelNum = 2;
+		arrLevelData_[5].LevelNum = 5;
 		arrLevelData_[5].PageType = PAGETYPE.MID2_SMALL1;
 		arrLevelData_[5].UpSpeed = 35;
 		arrLevelData_[5].DownSpeed = 350;

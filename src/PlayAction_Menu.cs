@@ -56,6 +56,7 @@ public class PlayAction_Menu : MonoBehaviour
 			{
 				bInMove_ = false;
 				targetpos_= Vector3.zero;
+				Stand();
 				return;
 			}
 		

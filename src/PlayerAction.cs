@@ -55,6 +55,7 @@ public class PlayerAction : MonoBehaviour
 			{
 				bInMove_ = false;
 				targetpos_= Vector3.zero;
+				Stand();
 				return;
 			}
 		

@@ -45,6 +45,7 @@ public class PlayerMouseAction : MonoBehaviour
 			{
 				bInMove_ = false;
 				targetpos_= Vector3.zero;
+				this.animation.CrossFade("stand");
 				return;
 			}
 		
