@@ -75,7 +75,7 @@ public class PlayAction_Menu : MonoBehaviour
 		
 		if( bInMove_ )
 		{
-			UpdatekMoveTo();
+			UpdateMoveTo();
 		}
 	}
 	
@@ -92,7 +92,7 @@ public class PlayAction_Menu : MonoBehaviour
 		mytrans_.rotation = slerp;	
 	}
 	
-	void UpdatekMoveTo()
+	void UpdateMoveTo()
 	{
 		Vector3 curpos = (mytrans_.position - movefrompos_);
 		Vector3 destpos = (targetpos_ - movefrompos_);

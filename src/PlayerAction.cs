@@ -84,7 +84,7 @@ public class PlayerAction : MonoBehaviour
 		
 		if( bInMove_ )
 		{
-			UpdatekMoveTo();
+			UpdateMoveTo();
 		}
 	}
 	
@@ -97,7 +97,7 @@ public class PlayerAction : MonoBehaviour
 		mytrans_.rotation = slerp;	
 	}
 	
-	void UpdatekMoveTo()
+	void UpdateMoveTo()
 	{
 		Vector3 curpos = (mytrans_.position - movefrompos_);
 		Vector3 destpos = (targetpos_ - movefrompos_);

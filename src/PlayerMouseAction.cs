@@ -74,7 +74,7 @@ public class PlayerMouseAction : MonoBehaviour
 		
 		if( bInMove_ )
 		{
-			UpdatekMoveTo();
+			UpdateMoveTo();
 		}
 	}
 	
@@ -87,7 +87,7 @@ public class PlayerMouseAction : MonoBehaviour
 		mytrans_.rotation = slerp;	
 	}
 	
-	void UpdatekMoveTo()
+	void UpdateMoveTo()
 	{
 		Vector3 curpos = (mytrans_.position - movefrompos_);
 		Vector3 destpos = (targetpos_ - movefrompos_);

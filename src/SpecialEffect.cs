@@ -62,7 +62,7 @@ public class SpecialEffect: UnityEngine.MonoBehaviour {
                 star_cloud();
                 break;
             case 2:
-                sun_moon();
+                thornball_moon();
                 break;
             case 3:
                 cloud_moon();
@@ -137,7 +137,7 @@ public class SpecialEffect: UnityEngine.MonoBehaviour {
         StartCoroutine(Disappear(0));
     }
 
-    public void sun_moon() {
+    public void thornball_moon() {
         common_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(CommonEffect[4]);
         StartCoroutine(Disappear(0));
     }
