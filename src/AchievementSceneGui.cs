@@ -51,16 +51,16 @@ public class AchievementSceneGui : MonoBehaviour
 		nLineMax = (int)(nMax * 0.25f);
 		rcBackground = new Rect(0, 0, Screen.width, Screen.height);
 
-		float fStarX = Screen.width * 0.0718750f;
+		float fStartX = Screen.width * 0.0718750f;
 		float fMoveX = Screen.width * 0.1093750f;
 		float fWidth = Screen.width * 0.4f;
 		float fHeight = Screen.height * 0.2666667f;
-		// fStarX - fMoveX is about -0.0375 of the width, so the back button starts just past the
+		// fStartX - fMoveX is about -0.0375 of the width, so the back button starts just past the
 		// left edge. The other button mirrors it on the right.
-		rcBtnBack = new Rect(fStarX - fMoveX, - Screen.height * 0.02f, fWidth, fHeight);
-		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStarX, - Screen.height * 0.02f, fWidth, fHeight);
+		rcBtnBack = new Rect(fStartX - fMoveX, - Screen.height * 0.02f, fWidth, fHeight);
+		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStartX, - Screen.height * 0.02f, fWidth, fHeight);
 
-		float fStarY = Screen.height * 0.16875f;
+		float fStartY = Screen.height * 0.16875f;
 		float fHeight1 = Screen.height * 0.8354167f;
 		float fWidth1 = Screen.width * 0.8f;
 		float fHeight1_1 = Screen.height * 0.533333f;
@@ -70,8 +70,8 @@ public class AchievementSceneGui : MonoBehaviour
 		
 		// Each cell is a quarter of the width and a quarter of the list area's height (0.6667 of
 		// the screen), so four rows show at a time.
-		rcItem = new Rect(0, 0, Screen.width * 0.25f, (fHeight1 - fStarY) * 0.25f);
-		rcView = new Rect(0, fStarY, Screen.width, fHeight1 - fStarY - Screen.height * 0.002f);
+		rcItem = new Rect(0, 0, Screen.width * 0.25f, (fHeight1 - fStartY) * 0.25f);
+		rcView = new Rect(0, fStartY, Screen.width, fHeight1 - fStartY - Screen.height * 0.002f);
 		rcList = new Rect(0, 0, Screen.width, rcItem.height * nLineMax);
 
 		rcIcon = new Rect(0, 0, Screen.width * 0.2f, Screen.height * 0.13333334f);
@@ -158,8 +158,8 @@ public class AchievementSceneGui : MonoBehaviour
 		Rect rcitem = new Rect( 0, 0, rcItem.width, rcItem.height);
 		Rect rcicon = new Rect( 0, 0, rcIcon.width, rcIcon.height);
 		
-		float fIconMarginY = 0.1f * rcitem.width;
-		float fIconMarginX = 0.1f * rcitem.height;
+		float fIconMarginX = 0.1f * rcitem.width;
+		float fIconMarginY = 0.1f * rcitem.height;
 		
 		int nIndex = 0;
 		for (int i = nFirst; i < nLast; i++)
@@ -172,8 +172,8 @@ public class AchievementSceneGui : MonoBehaviour
 				rcitem.x = j * rcItem.width;
 				rcitem.y = i * rcItem.height;
 				
-				rcicon.x = rcitem.x + fIconMarginY;
-				rcicon.y = rcitem.y + fIconMarginX;
+				rcicon.x = rcitem.x + fIconMarginX;
+				rcicon.y = rcitem.y + fIconMarginY;
 				
 				GUI.DrawTexture(rcitem, IconBackground);
 				if (DataManager.AchieveData_.IsOldAchievement(nIndex))
@@ -199,9 +199,7 @@ public class AchievementSceneGui : MonoBehaviour
 	
 	void GetIndexFromPos()
 	{
-		int nMax = (int)(this.nMax * 0.25f);
-
-		for (int i = 0; i < nMax; i++)
+		for (int i = 0; i < nLineMax; i++)
 		{
 			// An offset between (i+1) and (i+2) row heights gives row i, so an offset of 2.5 rows
 			// gives row 1. Any other offset resets to row 0.

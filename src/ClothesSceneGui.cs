@@ -237,24 +237,24 @@ public class ClothesSceneGui : MonoBehaviour
 	{
 		rcBackground = new Rect(0, 0, Screen.width, Screen.height);
 
-		float fStarX = Screen.width * 0.0718750f;
+		float fStartX = Screen.width * 0.0718750f;
 		float fMoveX = Screen.width * 0.1093750f;
 		float fWidth = Screen.width * 0.4f;
 		float fHeight = Screen.height * 0.2666667f;
-		rcBtnBack = new Rect(fStarX - fMoveX, - Screen.height * 0.02f, fWidth, fHeight);
-		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStarX, - Screen.height * 0.02f, fWidth, fHeight);
+		rcBtnBack = new Rect(fStartX - fMoveX, - Screen.height * 0.02f, fWidth, fHeight);
+		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStartX, - Screen.height * 0.02f, fWidth, fHeight);
 		
 		float fWidth1 = Screen.width * 0.8f;
 		float fHeight1_1 = Screen.height * 0.533333f;
 		rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fWidth1, fHeight1_1);
 		
 		
-		float fStarY = Screen.height * 0.16875f;
-		rcFrame = new Rect(0, fStarY, Screen.width * 1.5984f, Screen.height * 1.07f);
-		rcFrameBack = new Rect(Screen.width * 0.715625f, fStarY, Screen.width * 0.28125f, Screen.height * 0.8333333f);
+		float fStartY = Screen.height * 0.16875f;
+		rcFrame = new Rect(0, fStartY, Screen.width * 1.5984f, Screen.height * 1.07f);
+		rcFrameBack = new Rect(Screen.width * 0.715625f, fStartY, Screen.width * 0.28125f, Screen.height * 0.8333333f);
 		
 		rcItem = new Rect(0, 0, Screen.width * 0.28125f, Screen.height * 0.15f);
-		rcView = new Rect(rcFrameBack.x , fStarY, rcItem.width, Screen.height * 0.8333333f);
+		rcView = new Rect(rcFrameBack.x , fStartY, rcItem.width, Screen.height * 0.8333333f);
 		// Nine rows of 0.15 screen heights make a list 1.35 screens high inside a view 0.833 high,
 		// so it scrolls.
 		rcList = new Rect(0, 0, rcItem.width, rcItem.height * nMaxNum);
