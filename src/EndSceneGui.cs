@@ -72,24 +72,24 @@ public class EndSceneGui : MonoBehaviour
         bClickButton = false;
 
         //全局信息
-        float fWidthRate_2 = Screen.width * 0.8f;
-        float fHeightRate_2 = Screen.height * 0.533333f;
+        float fPanelWidth = Screen.width * 0.8f;
+        float fPanelHeight = Screen.height * 0.533333f;
 
-        float fWidthRate_4 = Screen.width * 0.4f;
-        float fHeightRate_4 = Screen.height * 0.2666667f;
+        float fHalfPanelWidth = Screen.width * 0.4f;
+        float fHalfPanelHeight = Screen.height * 0.2666667f;
 
         // The layout fractions are relative to the screen. For example, on a 640-pixel-wide screen
         // 0.128125 gives a left margin of 82 pixels, shared by the three caption labels.
-        float fWidthRate45625_4 = Screen.width * 0.128125f;
-        float fWidthRate667_10 = Screen.width * 0.5234375f;
-        float fHeightRate53125_2 = Screen.height * 0.378125f;
-        float fHeightRate34583_4 = Screen.height * 0.45416668f;
-        float fHeightRate435_8  = Screen.height * 0.54375f;
-        float fHeightRate625_16 = Screen.height * 0.109375f;
-        float fHeightRate325_5 = Screen.height * 0.634375f;
-        float fHeightRate19166_4 = Screen.height * 0.19791667f;
-        float fWidthRate25_4 = Screen.width * 0.25f;
-        float fHeightRate9375_4 = Screen.height * 0.2375f;  // y9375 / 4
+        float fLabelX = Screen.width * 0.128125f;
+        float fNumX = Screen.width * 0.5234375f;
+        float fGoldNumY = Screen.height * 0.378125f;
+        float fTotalGoldNumY = Screen.height * 0.45416668f;
+        float fPagesNumY  = Screen.height * 0.54375f;
+        float fLabelLift = Screen.height * 0.109375f;
+        float fPicFrameY = Screen.height * 0.634375f;
+        float fAppraiseLift = Screen.height * 0.19791667f;
+        float fAppraiseX = Screen.width * 0.25f;
+        float fAppraiseY = Screen.height * 0.2375f;
 
         //按钮全局信息
         rcQuitBtn_ = new Rect(Screen.width * 0.06f, -Screen.height * 0.02f,
@@ -99,17 +99,17 @@ public class EndSceneGui : MonoBehaviour
         rcBackGround_ = new Rect(0,0,Screen.width,Screen.height);
         // The x offset is 0.25 - 0.128125 = 0.121875 of the width. On an 800-pixel-wide screen
         // that puts the rating picture at 97.5 pixels, and the picture is 0.8 of the screen wide.
-        rcAppraise_ = new Rect(fWidthRate25_4 - fWidthRate45625_4, fHeightRate9375_4 - fHeightRate19166_4, fWidthRate_2, fHeightRate_2);
+        rcAppraise_ = new Rect(fAppraiseX - fLabelX, fAppraiseY - fAppraiseLift, fPanelWidth, fPanelHeight);
         // The caption rows sit 0.109375 of the height above their digit rows, so each caption and
         // its number move together.
-        rcThisTimeGold_ = new Rect(fWidthRate45625_4, fHeightRate53125_2 - fHeightRate625_16,fWidthRate_4, fHeightRate_4);
-        rcTotalGold_ = new Rect(fWidthRate45625_4, fHeightRate34583_4 - fHeightRate625_16, fWidthRate_4,fHeightRate_4);
-        rcThisTimePages_ = new Rect(fWidthRate45625_4, fHeightRate435_8 - fHeightRate625_16, fWidthRate_4,fHeightRate_4);
+        rcThisTimeGold_ = new Rect(fLabelX, fGoldNumY - fLabelLift,fHalfPanelWidth, fHalfPanelHeight);
+        rcTotalGold_ = new Rect(fLabelX, fTotalGoldNumY - fLabelLift, fHalfPanelWidth,fHalfPanelHeight);
+        rcThisTimePages_ = new Rect(fLabelX, fPagesNumY - fLabelLift, fHalfPanelWidth,fHalfPanelHeight);
 
-        rcThisTimeGoldNum_ = new Rect(fWidthRate667_10,fHeightRate53125_2,Screen.width * 0.08f, Screen.height * 0.06f);
-        rcTotalGoldNum_ = new Rect(fWidthRate667_10,fHeightRate34583_4,Screen.width * 0.08f, Screen.height * 0.06f);
-        rcThisTimePagesNum_ = new Rect(fWidthRate667_10,fHeightRate435_8,Screen.width * 0.08f, Screen.height * 0.06f);
-        rcPicFrame_ = new Rect(fWidthRate45625_4 - Screen.width * 0.035f,fHeightRate325_5 - Screen.height * 0.12f, fWidthRate_2, fHeightRate_2);
+        rcThisTimeGoldNum_ = new Rect(fNumX,fGoldNumY,Screen.width * 0.08f, Screen.height * 0.06f);
+        rcTotalGoldNum_ = new Rect(fNumX,fTotalGoldNumY,Screen.width * 0.08f, Screen.height * 0.06f);
+        rcThisTimePagesNum_ = new Rect(fNumX,fPagesNumY,Screen.width * 0.08f, Screen.height * 0.06f);
+        rcPicFrame_ = new Rect(fLabelX - Screen.width * 0.035f,fPicFrameY - Screen.height * 0.12f, fPanelWidth, fPanelHeight);
         rcPics = new Rect(Screen.width * 0.142f, Screen.height * 0.638f,Screen.width * 0.7125f, Screen.height * 0.2656250f);
 
         //成就活动所用到的Rect

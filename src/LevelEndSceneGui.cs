@@ -39,7 +39,7 @@ public class LevelEndSceneGui : MonoBehaviour
     private Rect rcQuitBtn_;                //SelectBook
     private Rect rcRestartBtn_;             //Restart
     private Rect rcNextLevelBtn_;           //Next Level
-    private Rect rcSelctBookBtn_;           //SelectBook
+    private Rect rcSelectBookBtn_;           //SelectBook
     private Rect rcSelectLevelBtn_;         //SelectLevel
 
     private Rect rcBackGround_;             //背景图
@@ -92,15 +92,15 @@ public class LevelEndSceneGui : MonoBehaviour
         rcStarBest_ = new Rect[3];
 
         //全局信息
-        float fWidthRate_2 = Screen.width * 0.8f;
-        float fHeightRate_2 = Screen.height * 0.533333f;
+        float fPanelWidth = Screen.width * 0.8f;
+        float fPanelHeight = Screen.height * 0.533333f;
 
-        float fWidthRate_4 = Screen.width * 0.4f;
-        float fHeightRate_4 = Screen.height * 0.2666667f;
+        float fHalfPanelWidth = Screen.width * 0.4f;
+        float fHalfPanelHeight = Screen.height * 0.2666667f;
 
-        float fWidthRate45625_4 = Screen.width * 0.128125f;
-        float fWidthRate667_10 = Screen.width * 0.5234375f;
-        float fHeightRate325_5 = Screen.height * 0.634375f;
+        float fLabelX = Screen.width * 0.128125f;
+        float fNumX = Screen.width * 0.5234375f;
+        float fPicFrameY = Screen.height * 0.634375f;
 
         //按钮全局信息
         rcQuitBtn_ = new Rect(Screen.width * 0.06f, -Screen.height * 0.02f,
@@ -111,22 +111,22 @@ public class LevelEndSceneGui : MonoBehaviour
             Screen.width * 0.340f, Screen.height * 0.227f);
 
         rcBackGround_ = new Rect(0,0,Screen.width,Screen.height);
-        rcSelctBookBtn_ = new Rect(-Screen.width * 0.01f, Screen.height * 0.83f,
-            fWidthRate_4, fHeightRate_4);
+        rcSelectBookBtn_ = new Rect(-Screen.width * 0.01f, Screen.height * 0.83f,
+            fHalfPanelWidth, fHalfPanelHeight);
         rcSelectLevelBtn_ = new Rect(Screen.width * 0.76f , Screen.height * 0.83f,
-            fWidthRate_4, fHeightRate_4);
+            fHalfPanelWidth, fHalfPanelHeight);
 
         rcAppraise_ = new Rect(Screen.width * 0.23f, Screen.height * 0.1f, Screen.width * 0.6f, Screen.height * 0.3f);
-        rcThisTimeGold_ = new Rect(fWidthRate45625_4, Screen.height * 0.32f,fWidthRate_4, fHeightRate_4);
-        rcTotalGold_ = new Rect(fWidthRate45625_4, Screen.height * 0.39f, fWidthRate_4,fHeightRate_4);
+        rcThisTimeGold_ = new Rect(fLabelX, Screen.height * 0.32f,fHalfPanelWidth, fHalfPanelHeight);
+        rcTotalGold_ = new Rect(fLabelX, Screen.height * 0.39f, fHalfPanelWidth,fHalfPanelHeight);
 
-        rcThisTimeGoldNum_ = new Rect(fWidthRate667_10, Screen.height * 0.43f,Screen.width * 0.08f, Screen.height * 0.06f);
-        rcTotalGoldNum_ = new Rect(fWidthRate667_10, Screen.height * 0.50f,Screen.width * 0.08f, Screen.height * 0.06f);
+        rcThisTimeGoldNum_ = new Rect(fNumX, Screen.height * 0.43f,Screen.width * 0.08f, Screen.height * 0.06f);
+        rcTotalGoldNum_ = new Rect(fNumX, Screen.height * 0.50f,Screen.width * 0.08f, Screen.height * 0.06f);
         rcLevelBest_ = new Rect(Screen.width * 0.16f,Screen.height * 0.56f,Screen.width * 0.68f, 
             Screen.height * 0.062f);
            
-        rcPicFrame_ = new Rect(fWidthRate45625_4 - Screen.width * 0.035f,fHeightRate325_5 - Screen.height * 0.12f,
-            fWidthRate_2, fHeightRate_2);
+        rcPicFrame_ = new Rect(fLabelX - Screen.width * 0.035f,fPicFrameY - Screen.height * 0.12f,
+            fPanelWidth, fPanelHeight);
 
         rcPics = new Rect(Screen.width * 0.142f, Screen.height * 0.638f,Screen.width * 0.7125f, 
             Screen.height * 0.265625f);
@@ -290,7 +290,7 @@ public class LevelEndSceneGui : MonoBehaviour
         }
 
         //选择书籍界面
-        if(GUI.Button(rcSelctBookBtn_, SelectBookBtn_) && !bClickButton)
+        if(GUI.Button(rcSelectBookBtn_, SelectBookBtn_) && !bClickButton)
         {
             CancelInvoke();
             bClickButton = true;
