@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BookAction : MonoBehaviour
 {
-    #region defndine field
+    #region define field
     /// <summary>
     /// Layer shared by the pages and the raycast mask in CheckCollisition; changing it on one side
     /// only means no hole is ever found.

@@ -214,11 +214,11 @@ public class ClothesSceneGui : MonoBehaviour
 	private Rect rcView;
 	private Rect rcIcon;
 	
-	private Rect rcTotoalGold_Label;
+	private Rect rcTotalGold_Label;
 	private Rect rcClothName_Label;
 	private Rect rcPrice_Label;
 	
-	private Rect rcTotoalGold;
+	private Rect rcTotalGold;
 	private Rect rcClothName;
 	private Rect rcPrice;
 	private Rect rcBtnBuy;
@@ -264,7 +264,7 @@ public class ClothesSceneGui : MonoBehaviour
 		rcUp = new Rect(Screen.width * 0.82f, Screen.height * 0.16f, Screen.width * 0.06f, Screen.height * 0.04f);
 		rcDown = new Rect(Screen.width * 0.82f, Screen.height * 0.97f, Screen.width * 0.06f, Screen.height * 0.04f);
 
-		rcTotoalGold_Label = new Rect(Screen.width * 0.04f, Screen.height * 0.13f, Screen.width * 0.2f, Screen.height * 0.2f);
+		rcTotalGold_Label = new Rect(Screen.width * 0.04f, Screen.height * 0.13f, Screen.width * 0.2f, Screen.height * 0.2f);
 		rcClothName_Label = new Rect(Screen.width * 0.1f, Screen.height * 0.75f, Screen.width * 0.2f, Screen.height * 0.2f);
 		rcPrice_Label = new Rect(Screen.width * 0.1f, Screen.height * 0.79f, Screen.width * 0.2f, Screen.height * 0.2f);
 		rcClothName = new Rect(Screen.width * 0.29f, Screen.height * 0.83f, Screen.width * 0.2f, Screen.height * 0.04f);
@@ -317,7 +317,7 @@ public class ClothesSceneGui : MonoBehaviour
 		
 		GenScrollview();
 		
-		GUI.Label( rcTotoalGold_Label, Total_Label);
+		GUI.Label( rcTotalGold_Label, Total_Label);
 		GUI.Label(rcClothName_Label, ClothName_Label);
 		GUI.Label(rcPrice_Label, Price_Label);
 		

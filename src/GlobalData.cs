@@ -9,7 +9,7 @@ public class GlobalData
     private int GoldInitCount_;
     private int PlayerMaxLife_;
     private int LevelInit_;
-    private int SeceneModelNum_;
+    private int SceneModelNum_;
     private int ChallengeTime_;
     private GameState TheGameState_;
 
@@ -25,7 +25,7 @@ public class GlobalData
         GoldInitCount_ = 0;
         PlayerMaxLife_ = 3;
         LevelInit_ = 0;
-        SeceneModelNum_ = 0;
+        SceneModelNum_ = 0;
         ChallengeTime_ = 60;
         CanVibrate_ = true;
         CanPlaySound_ = true;
@@ -39,7 +39,7 @@ public class GlobalData
     public int GoldInitCount { get { return GoldInitCount_; } }
     public int PlayerMaxLife { get { return PlayerMaxLife_; } }
     public int LevelInit { get { return LevelInit_; } }
-    public int SeceneModelNum { get { return SeceneModelNum_; } }
+    public int SceneModelNum { get { return SceneModelNum_; } }
     public int ChallengeInitTime { get { return ChallengeTime_; } }
     public GameState TheGameState { get { return TheGameState_; } set { TheGameState_ = value; } }
 

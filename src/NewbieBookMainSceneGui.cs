@@ -182,11 +182,11 @@ public class NewbieBookMainSceneGui : MonoBehaviour
     public void SetTypes(string svalue)
     {
         Debug.Log("---" + svalue);
-        string[] tokes = svalue.Split(',');
+        string[] tokens = svalue.Split(',');
         int i = 0;
-        for (i = 0; i < tokes.Length && i < 5; i++)
+        for (i = 0; i < tokens.Length && i < 5; i++)
         {
-            btMarks[i] = int.Parse(tokes[i]);
+            btMarks[i] = int.Parse(tokens[i]);
         }
 
         for (; i < 5; i++)

@@ -295,8 +295,8 @@ public class PlayerAction : MonoBehaviour
 		this.animation.Stop();
 		Stand();
 		
-		GameObject instence = (GameObject)Instantiate(Go321Ani, new Vector3(0.029f, 0.214f, 0.0046f ), Quaternion.identity );
-		instence.transform.eulerAngles = new Vector3(300.0f, 90.0f, 0.0f );
+		GameObject instance = (GameObject)Instantiate(Go321Ani, new Vector3(0.029f, 0.214f, 0.0046f ), Quaternion.identity );
+		instance.transform.eulerAngles = new Vector3(300.0f, 90.0f, 0.0f );
 	}
 	
     private void AddOneLife()

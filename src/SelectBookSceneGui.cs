@@ -44,12 +44,12 @@ public class SelectBookSceneGui : MonoBehaviour
         float btnW = Screen.width * 0.071875f;
         float btnMargin = Screen.width * 0.109375f;
 
-        float btnWith = Screen.width * 0.4f;
+        float btnWidth = Screen.width * 0.4f;
         float btnHeight = Screen.height * 0.2666667f;
         // btnW - btnMargin is negative, so the back button hangs partly off the left edge. The
         // other button mirrors it on the right.
-        rcBtnBack = new Rect(btnW - btnMargin, -Screen.height * 0.02f, btnWith, btnHeight);
-        rcBtnNouse = new Rect(Screen.width - btnWith + btnMargin - btnW, -Screen.height * 0.02f, btnWith, btnHeight);
+        rcBtnBack = new Rect(btnW - btnMargin, -Screen.height * 0.02f, btnWidth, btnHeight);
+        rcBtnNouse = new Rect(Screen.width - btnWidth + btnMargin - btnW, -Screen.height * 0.02f, btnWidth, btnHeight);
 
         rcTitle = new Rect(Screen.width * 0.27f, Screen.height * 0.03f, Screen.width * 0.7f, Screen.height * 0.5f);
 

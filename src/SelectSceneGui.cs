@@ -54,22 +54,22 @@ public class SelectSceneGui : MonoBehaviour {
         //clothes button
         if ( GUI.Button(rcClothButton,ClothButton))
         {
-            ButtonClickLoadLeveWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_cloth",0.5f);
+            ButtonClickLoadLevelWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_cloth",0.5f);
         }
         //story button
         if ( GUI.Button(rcStoryButton, StoryButton))
         {
-            ButtonClickLoadLeveWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_story",0.5f);
+            ButtonClickLoadLevelWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_story",0.5f);
         }
         //achievement button
         if ( GUI.Button(rcAwardButton,AwardButton))
         {
-            ButtonClickLoadLeveWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_achievement",0.5f);
+            ButtonClickLoadLevelWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_achievement",0.5f);
         }
         //setting button
         if ( GUI.Button(rcSettingButton,SettingButton))
         {
-            ButtonClickLoadLeveWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_setting",0.5f);
+            ButtonClickLoadLevelWithSound(GameObject.Find("SoundManager").transform.FindChild("BtnClick").GetComponent<AudioSource>(),"scene_setting",0.5f);
         }
 
         GenNumArr();
@@ -78,7 +78,7 @@ public class SelectSceneGui : MonoBehaviour {
     /// <summary>
     /// The sound is started first and the scene loads after fseconds, so the click is heard.
     /// </summary>
-    void ButtonClickLoadLeveWithSound(AudioSource audio, string levelname, float fseconds)
+    void ButtonClickLoadLevelWithSound(AudioSource audio, string levelname, float fseconds)
     {
         commonutil.PlaySound(audio);
         StartCoroutine(commonutil.LoadLevelDelay(levelname,fseconds));
