@@ -54,10 +54,10 @@ public class AdHelper
             string url;
             url = UrlRoot + "/" + AppName + "/" + AdVersion + "/" + "config.xml";
 
-            string RPath;
-            RPath = ConfigPath + ".bk";
+            string NewConfigPath;
+            NewConfigPath = ConfigPath + ".bk";
 
-            if (!DownloadFile(url,RPath )) {
+            if (!DownloadFile(url,NewConfigPath )) {
                 return ;
             }
             
@@ -77,8 +77,7 @@ public class AdHelper
             HttpWebRequest httpReq = (HttpWebRequest)WebRequest.Create(httpUrl);
             httpReq.Method = "GET";
             httpReq.ContentType = "application/x-www-form-urlencoded";
-            System.Net.Cache.HttpRequestCachePolicy noCachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
-            httpReq.CachePolicy = noCachePolicy;
+            httpReq.CachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
 
             HttpWebResponse httpResp = (HttpWebResponse)httpReq.GetResponse();
             System.IO.Stream netStream = httpResp.GetResponseStream();
@@ -95,7 +94,7 @@ public class AdHelper
                 if (by <= 0) {
                     break;
                 }
-                totalDownloadedByte = (long)by + totalDownloadedByte ;
+                totalDownloadedByte = by + totalDownloadedByte ;
                 fs.Write(osBytes, 0, by);
             }
 
@@ -118,16 +117,16 @@ public class AdHelper
     {
 
         string LocalPath;
-        string appname;
+        string NewConfigPath;
 
-        appname = AdFolder + "/" + "config.xml.bk";
+        NewConfigPath = AdFolder + "/" + "config.xml.bk";
         string PathConfig = AdFolder + "/" + "config.xml";
 
-        if (!File.Exists(appname )) {
+        if (!File.Exists(NewConfigPath )) {
             return;
         }
         AdManager newadm = new AdManager();
-        newadm.LoadData(appname);
+        newadm.LoadData(NewConfigPath);
 
 
         
@@ -161,18 +160,13 @@ public class AdHelper
             arrFiles.Clear();
             arrUrl.Clear();
 
-            arrUrl.Clear();
             newadm.GetAllFiles(ref arrFiles,ref arrUrl);
         }
 
 
 
         File.Delete(PathConfig);
-        File.Move(appname, PathConfig);
-
-        gets = null;
-        oldadm = null;
-        newadm = null;
+        File.Move(NewConfigPath, PathConfig);
     }
 
 

@@ -65,8 +65,6 @@ public class StatHttp:MonoBehaviour
 
         s.Close();
 
-        byte_request = null;
-        
         return ret;
     }
 
@@ -114,29 +112,28 @@ public class StatHttp:MonoBehaviour
 
     }
 
-    public static string GetPassLevels(string tmp)
+    public static string GetPassLevels(string strLevels)
     {
         string str = string.Empty;
-        if (tmp == string.Empty)
+        if (strLevels == string.Empty)
         {
             return str;
         }
 
-        string[] tmpgv;
-        tmpgv = tmp.Split('$');
+        string[] arrLevels;
+        arrLevels = strLevels.Split('$');
 
-        LevelDataExt v;
-        v = new LevelDataExt();
-        for (int i = 0; i < tmpgv.Length; i++)
+        LevelDataExt ext;
+        ext = new LevelDataExt();
+        for (int i = 0; i < arrLevels.Length; i++)
         {
-            v.SetStrValue(tmpgv[i]);
+            ext.SetStrValue(arrLevels[i]);
             
-            if (v.Passed == true)
+            if (ext.Passed == true)
             {
                 str = str + i + ":";
             }
         }
-        tmpgv = null;
         
         return str;
     }
