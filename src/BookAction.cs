@@ -137,7 +137,7 @@ public class BookAction : MonoBehaviour
     #region init
     protected virtual void InitData()
     {
-        DataManager.PlayerData_.Life = 3;
+        DataManager.PlayerData_.Life = DataManager.GlobalData_.PlayerMaxLife;
         DataManager.PlayerData_.Gold = 0;
         DataManager.PlayerData_.PageCount = 0;
         nIndexLevel_ = DataManager.GlobalData_.LevelInit;
@@ -170,9 +170,9 @@ public class BookAction : MonoBehaviour
         LevelData ldata = LevelManager_.GetLevelData(nIndexLevel_);
         ResetPlayerPosition();
         
-        // PageType 0 builds the page from a generated hole grid; any other value picks a
-        // predefined page.
-        if (ldata.PageType == 0)//if it is Denovo
+        // A MANUAL page is built from the grid the level table writes; any other type places its
+        // holes at random.
+        if (ldata.PageType == PAGETYPE.MANUAL)
         {
             if (HolePos_ == null)
             {
@@ -403,7 +403,7 @@ public class BookAction : MonoBehaviour
             Debug.Log("ldata is null: nLevel:" + nIndexLevel_ + " in GenNextPage()");
             yield break;
         }
-        if (ldata.PageType == 0)//if it is Denovo
+        if (ldata.PageType == PAGETYPE.MANUAL)
         {
             if (HolePos_ == null)
             {
@@ -822,7 +822,7 @@ public class BookAction : MonoBehaviour
     private Vector3 GetGoldPosition()
     {
         // Picks one of the 20 grid cells at random; several golds may share a cell.
-        int n = Random.Range(0, 20);
+        int n = Random.Range(0, PageGenDetail.preData_.MAX1X1);
         Matrix3x3 m3x3 = PageGenDetail.preData_.Get1x1Data(n);
         return new Vector3(-m3x3.GetData(0, 0), 0.04f, m3x3.GetData(0, 2));
     }

@@ -336,7 +336,7 @@ public class PageGenDetail : MonoBehaviour {
 		int col = 0 ;
 		while(true)
 		{
-			random = Random.Range(0,20) ;
+			random = Random.Range(0,preData_.MAX1X1) ;
 			row = random / 5 ;
 			col = random % 5 ;
 			if(IsHoleFine(pos,row,col,hole))

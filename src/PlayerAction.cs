@@ -163,7 +163,7 @@ public class PlayerAction : MonoBehaviour
 				}
 				
 				//check if can add life recently
-				if( DataManager.PlayerData_.Life < 3)
+				if( DataManager.PlayerData_.Life < DataManager.GlobalData_.PlayerMaxLife)
 				{
 					// The thresholds are 100, 200, 300 and 400; for example, going from 190 to 210
 					// gold crosses 200 and adds one life. Crossing gold above 400 never adds a

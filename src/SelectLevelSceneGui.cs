@@ -328,9 +328,9 @@ public class SelectLevelSceneGui : MonoBehaviour {
         float offsetX = Screen.width*0.05f;
         for (k = 0; k < s.Length; ++k)
         {
-            // Subtracting 48 (the character '0') turns each digit character into 0..9, so Nums
-            // needs ten textures in digit order.
-            nValue = s[k] - 48;
+            // Subtracting '0' turns each digit character into 0..9, so Nums needs ten textures in
+            // digit order.
+            nValue = s[k] - '0';
             rcNum.x = fStart + k *offsetX;
             GUI.DrawTexture(rcNum, Nums[nValue]);
         }

@@ -101,9 +101,9 @@ public class SelectSceneGui : MonoBehaviour {
         }
         for ( int j = 0; j < str.Length; ++j )
         {
-            // Subtracting 48 maps each digit character to 0..9 as an index into GoldNums, which
+            // Subtracting '0' maps each digit character to 0..9 as an index into GoldNums, which
             // needs ten textures.
-            nValue = str[j] - 48;
+            nValue = str[j] - '0';
             rcNum.x = fStart + (k + j) * offsetX;
             GUI.Label(rcNum, GoldNums[nValue]);
         }
