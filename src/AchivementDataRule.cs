@@ -88,7 +88,6 @@ public class AchivementDataRule
         int count;
         int i;
         count = arrRules.Length;
-        i = 0;
         for(i=0;i<count;i++){
             
             if (stypes.Contains(arrRules[i]) && !IsOldAchievement(i))
@@ -128,8 +127,6 @@ public class AchivementDataRule
             
         }
 
-        
-        i = 24;
 
         if ( gold >= 30 && !IsOldAchievement(24))
         {

@@ -706,16 +706,16 @@ public class BookAction : MonoBehaviour
         GameObject gold = null;
         Matrix3x3 m3x3 = null;
 
-        int nLevel_ = nIndexLevel_;
+        int nLevel = nIndexLevel_;
 
         // A page count of 0 means the level already advanced, so gold follows the level the page
         // belonged to.
         if (nPageCount_ == 0)
         {
-            nLevel_ = nIndexLevel_ - 1;
+            nLevel = nIndexLevel_ - 1;
         }
 
-        if (nLevel_ >= LevelManager_.LevelCount)
+        if (nLevel >= LevelManager_.LevelCount)
         {
             return;
         }
@@ -736,8 +736,8 @@ public class BookAction : MonoBehaviour
             ht = HOLETYPE.BIGHOLE;
         }
 
-        LevelData ldata = LevelManager_.GetLevelData(nLevel_);
-        int nMaxPageCount_ = ldata.PageCount - 1;
+        LevelData ldata = LevelManager_.GetLevelData(nLevel);
+        int nMaxPageCount = ldata.PageCount - 1;
         if (ldata.IsGoldAutoGen)
         {
             if (GetAwardGold(out mGoldType, out mGoldnum))
@@ -787,7 +787,7 @@ public class BookAction : MonoBehaviour
                 HolePos_ = new int[4, 5];
             }
 
-            LevelManager_.GetGoldGen(HolePos_, nLevel_, nMaxPageCount_, ht);
+            LevelManager_.GetGoldGen(HolePos_, nLevel, nMaxPageCount, ht);
             
             Vector3 vPos = new Vector3(0, 0.04f, 0);
             for (i = 0; i < 4; i++)
@@ -831,7 +831,7 @@ public class BookAction : MonoBehaviour
     #region challange
     private void StartChallenge(int nTimeBegin)
     {
-        InvokeRepeating("ChallengeFun", (float)nTimeBegin, 1.0f);
+        InvokeRepeating("ChallengeFun", nTimeBegin, 1.0f);
     }
 
     /// <summary>

@@ -83,8 +83,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 	
 	private void GenPage_Small2()
@@ -94,8 +92,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 
 	private void GenPage_Big1_Small1()
@@ -105,8 +101,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-			
-		pos = null ;
 	}
 	
 	private void GenPage_Big1_Mid1_Small1()
@@ -156,7 +150,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		pos = null ;
 	}
 	
 	private void GenPage_Mid1_Small2()
@@ -167,8 +160,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 	
 	private void GenPage_Mid2_Small1()
@@ -179,8 +170,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 
 	private void GenPage_Mid1_Small3()
@@ -192,8 +181,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.SMALLHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 
 	private void GenPage_Mid1()
@@ -202,8 +189,6 @@ public class PageGenDetail : MonoBehaviour {
 		FindHole(pos, HOLETYPE.MIDHOLE) ;
 		
 		PageGen_DetailModal(pos) ;
-		
-		pos = null ;
 	}
 
 	/// <summary>
