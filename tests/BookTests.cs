@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 to 16 and 18: shop, story, achievements, settings, the two books, level results, saved progress, the ad.</summary>
-public class JobsBookTests
+/// <summary>Shop, story, achievements, settings, the two books, level results, saved progress, the ad.</summary>
+public class BookTests
 {
     static LevelData_Interface Book { get { return DataManager.LevelDataManager_.LevelManager; } }
 

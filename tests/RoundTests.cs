@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 6: the mode menu, the main menu buttons, Endless and Challenge rounds, pause, the round result.</summary>
-public class JobsRoundTests
+/// <summary>The mode menu, the main menu buttons, Endless and Challenge rounds, pause, the round result.</summary>
+public class RoundTests
 {
     [Theory]
     [InlineData("Heart", "scene_main", GAMEMODE.Infinite)]
