@@ -61,17 +61,17 @@ public class AchievementSceneGui : MonoBehaviour
 		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStartX, - Screen.height * 0.02f, fWidth, fHeight);
 
 		float fStartY = Screen.height * 0.16875f;
-		float fHeight1 = Screen.height * 0.8354167f;
-		float fWidth1 = Screen.width * 0.8f;
-		float fHeight1_1 = Screen.height * 0.533333f;
-		rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fWidth1, fHeight1_1);
+		float fBottomY = Screen.height * 0.8354167f;
+		float fPanelTitleWidth = Screen.width * 0.8f;
+		float fPanelTitleHeight = Screen.height * 0.533333f;
+		rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fPanelTitleWidth, fPanelTitleHeight);
 		rcPanelBottom = new Rect( 0, Screen.height * 0.8333f, Screen.width, Screen.height * 0.1666667f);
 		
 		
 		// Each cell is a quarter of the width and a quarter of the list area's height (0.6667 of
 		// the screen), so four rows show at a time.
-		rcItem = new Rect(0, 0, Screen.width * 0.25f, (fHeight1 - fStartY) * 0.25f);
-		rcView = new Rect(0, fStartY, Screen.width, fHeight1 - fStartY - Screen.height * 0.002f);
+		rcItem = new Rect(0, 0, Screen.width * 0.25f, (fBottomY - fStartY) * 0.25f);
+		rcView = new Rect(0, fStartY, Screen.width, fBottomY - fStartY - Screen.height * 0.002f);
 		rcList = new Rect(0, 0, Screen.width, rcItem.height * nLineMax);
 
 		rcIcon = new Rect(0, 0, Screen.width * 0.2f, Screen.height * 0.13333334f);

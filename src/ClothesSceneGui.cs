@@ -244,9 +244,9 @@ public class ClothesSceneGui : MonoBehaviour
 		rcBtnBack = new Rect(fStartX - fMoveX, - Screen.height * 0.02f, fWidth, fHeight);
 		rcBtnNouse = new Rect( Screen.width - fWidth + fMoveX - fStartX, - Screen.height * 0.02f, fWidth, fHeight);
 		
-		float fWidth1 = Screen.width * 0.8f;
-		float fHeight1_1 = Screen.height * 0.533333f;
-		rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fWidth1, fHeight1_1);
+		float fPanelTitleWidth = Screen.width * 0.8f;
+		float fPanelTitleHeight = Screen.height * 0.533333f;
+		rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fPanelTitleWidth, fPanelTitleHeight);
 		
 		
 		float fStartY = Screen.height * 0.16875f;

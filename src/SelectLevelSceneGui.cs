@@ -98,9 +98,9 @@ public class SelectLevelSceneGui : MonoBehaviour {
         //positons are as follows
         float fTitleHeight = Screen.height * 81.0f/480.0f;
         float fBottomY = Screen.height * 401.0f / 480.0f;
-        float fBottomWidth = Screen.width * 0.8f;
-        float fBottomHeight = Screen.height * 16.0f / 30.0f;
-        rcPanelTitle = new Rect(Screen.width * 0.26f,  - 0.08f * Screen.height, fBottomWidth, fBottomHeight);
+        float fPanelTitleWidth = Screen.width * 0.8f;
+        float fPanelTitleHeight = Screen.height * 16.0f / 30.0f;
+        rcPanelTitle = new Rect(Screen.width * 0.26f,  - 0.08f * Screen.height, fPanelTitleWidth, fPanelTitleHeight);
         rcPanelBottom= new Rect(0, Screen.height * 0.8333f, Screen.width,  Screen.height * 80.0f / 480.0f);
 
         // Four columns and four rows of items fill the space between the title and the bottom

@@ -43,9 +43,9 @@ public class SettingSceneGui : MonoBehaviour {
                               -Screen.height * 0.2f / 10, fBtnWidth, fBtnHeight);
 
         //positons are as follows
-        float fBottomWidth = Screen.width * 0.8f;
-        float fBottomHeight = Screen.height * 16.0f / 30.0f;
-        rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fBottomWidth, fBottomHeight);
+        float fPanelTitleWidth = Screen.width * 0.8f;
+        float fPanelTitleHeight = Screen.height * 16.0f / 30.0f;
+        rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fPanelTitleWidth, fPanelTitleHeight);
         rcPanelBottom = new Rect(0, Screen.height * 0.8333f, Screen.width, Screen.height * 80.0f / 480.0f);
         
         rcContent = new Rect(Screen.width * 0.1f, Screen.height * 0.3f, Screen.width * 0.8f, Screen.height * 0.55f);

@@ -51,9 +51,9 @@ public class StorySceneGui : MonoBehaviour {
 
         //positons are as follows
         float fTitleHeight = Screen.height * 81.0f / 480.0f;
-        float fBottomWidth = Screen.width * 0.8f;
-        float fBottomHeight = Screen.height * 16.0f / 30.0f;
-        rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fBottomWidth, fBottomHeight);
+        float fPanelTitleWidth = Screen.width * 0.8f;
+        float fPanelTitleHeight = Screen.height * 16.0f / 30.0f;
+        rcPanelTitle = new Rect(Screen.width * 0.26f, -0.08f * Screen.height, fPanelTitleWidth, fPanelTitleHeight);
         rcPanelBottom = new Rect(0, Screen.height * 0.8333f, Screen.width, Screen.height * 80.0f / 480.0f);
         
         rcItem = new Rect(0, 0, Screen.width, Screen.height*0.67f);
