@@ -101,21 +101,21 @@ public class AchivementDataRule
         int index = -1;
         for (int j = 0; j < count; j++)
         {
-            string[] tmp = line[j].Split(':');
+            string[] holes = line[j].Split(':');
 
-            if (tmp.Length >= 10 && tmp.Length < 20)
+            if (holes.Length >= 10 && holes.Length < 20)
             {
                 index = 20;
             }
-            else if (tmp.Length >= 20 && tmp.Length < 50)
+            else if (holes.Length >= 20 && holes.Length < 50)
             {
                 index = 21;
             }
-            else if (tmp.Length >= 50 && tmp.Length < 100)
+            else if (holes.Length >= 50 && holes.Length < 100)
             {
                 index = 22;
             }
-            else if (tmp.Length >= 100)
+            else if (holes.Length >= 100)
             {
                 index = 23;
             }
